@@ -233,11 +233,10 @@ public class GameManager : MonoBehaviour
                 timer = 0;
                 gametime--;
                 countdowntext.text = "0"+gametime00.ToString()+"："+string.Format("{00:00}", gametime01);
-                // This shows the game-over canvas as soon as time runs out, before the check at
-                // the top of the next frame calls GameOver.
+                // When time runs out, the check at the top of the next frame calls GameOver, which
+                // picks the success or game-over screen.
                 if (gametime<0)
                 {
-                    canvas_gameover.SetActive(true);
                     countdowntext.gameObject.SetActive(false);
                 }
             }
@@ -275,7 +274,7 @@ public class GameManager : MonoBehaviour
     {
         Debug.Log("oncreater调"+logintypeandurl);
         int Pos = logintypeandurl.IndexOf(",");
-        int logintype = int.Parse(logintypeandurl.Substring(0, Pos));
+        httpManager.logintype = int.Parse(logintypeandurl.Substring(0, Pos));
         httpManager.theURL = logintypeandurl.Substring(Pos + 1);
     }
     //判断是否是第一次进入游戏
@@ -645,8 +644,8 @@ public class GameManager : MonoBehaviour
                 soundManager.Audio_Addtime();
             }
             
-            prop_addtimenub--;
-            prop_addtimetext.text = prop_addtimenub.ToString();
+            httpManager.prop2--;
+            prop_addtimetext.text = httpManager.prop2.ToString();
             httpManager.UserDaoJu();
             gametime += 20;
             downtime.text = "+20s";
@@ -726,12 +725,12 @@ public class GameManager : MonoBehaviour
         levelmanager.UpdateStar(nowlv, starlv);
         if (gametype==1)
         {
-            finddifferentbestlv = nowlv;
+            finddifferentbestlv = Math.Max(finddifferentbestlv, nowlv);
             httpManager.ptype = 2;
         }
         else if(gametype==2)
         {
-            findthingbestlv = nowlv;
+            findthingbestlv = Math.Max(findthingbestlv, nowlv);
             httpManager.ptype = 1;
         }
         
@@ -800,6 +799,9 @@ public class GameManager : MonoBehaviour
             soundManager.Audio_BGM();
         }
         
+        //离开关卡，停止倒计时
+        iscountdown = false;
+        isover = false;
         canvas_game_finddifferent.SetActive(false);
         canvas_game_findthing.SetActive(false);
         canvas_isexit.SetActive(false);
@@ -1231,6 +1233,17 @@ public class GameManager : MonoBehaviour
         {
             Application.Quit();
         }
+    }
+
+    //同意协议勾选框
+    public void Agree(bool agree)
+    {
+        cantonext = agree;
+    }
+    //登录页同意协议勾选框
+    public void AgreeLogin(bool agree)
+    {
+        ison = agree;
     }
 
     //知道了按钮

@@ -40,8 +40,12 @@ public class RedPaperManager : MonoBehaviour
     //更新记录
     public void UpdateRecord()
     {
-        // Each call instantiates a fresh row per record without removing earlier rows, and
+        // Each call removes the earlier rows, then instantiates a fresh row per record;
         // recordnub above 100 overflows therecord.
+        for (int i = 0; i < therecord.Length; i++)
+        {
+            Destroy(therecord[i]);
+        }
         for(int i = 0; i < httpManager.recordnub; i++)
         {
             therecord[i] = Instantiate(record_prefab);
