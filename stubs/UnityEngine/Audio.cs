@@ -9,17 +9,14 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             Runner.Print("sound: " + clip?.name);
         }
 
         public void Stop()
         {
-            isPlaying = false;
             Runner.Print("sound: stop");
         }
 

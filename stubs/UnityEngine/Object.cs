@@ -31,10 +31,6 @@ namespace UnityEngine
                 g.transform.parent = null;
                 g.Remove();
             }
-            else if (obj is Component c)
-            {
-                c.gameObject.comps.Remove(c);
-            }
         }
     }
 
@@ -132,7 +128,6 @@ namespace UnityEngine
         internal bool awoke, started;
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
