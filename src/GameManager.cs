@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour
     private string[] image_thing = new string[10];
 
     private int[] thepos = new int[500];
-    private int[] buttonnub = new int[10];
+    private int[] buttonnub = new int[11];
 
     //“成功”界面星星显示
     public GameObject gameoverscore;

@@ -273,7 +273,8 @@ public class JobTests
     public void LeaveAgainNextAndBack()
     {
         using Game g = new Game();
-        g.Login("alice", "alice123").Play("GameManager.ToLevelFindDifferent", 3).Run("GameManager.ExitGame");
+        g.Login("alice", "alice123").Play("GameManager.ToLevelFindDifferent", 3).Run("tap 1170", "GameManager.ExitGame");
+        Assert.True(g.Printed("text scoretext: 已找出1/10"));
         Assert.Contains("canvas_isexit", g.Screen());
         g.Run("GameManager.NotExit", "GameManager.ExitGame", "GameManager.Exit", "wait 130");
         Assert.Equal("screen: canvas_level_finddifferent", g.Screen());
