@@ -1358,6 +1358,7 @@ public class GameManager : MonoBehaviour
         }
         else if (lv == 1)
         {
+            gametime = 120;
             if (gametype == 1)
             {
                 guideManager.GuideFindDifferent();

@@ -245,6 +245,10 @@ public class JobTests
         g.Run("GuideManager.GuideOver", "wait 1");
         Assert.DoesNotContain("canvas_guide_findthing", g.Screen());
         Assert.True(g.Printed("text countdowntext: 02：00"));
+
+        // After a time-out, level 1 again waits for its guide.
+        g.Run("wait 125", "GameManager.Again", "wait 3");
+        Assert.Equal("screen: canvas_game_findthing, canvas_guide_findthing", g.Screen());
     }
 
     [Fact]
