@@ -46,8 +46,7 @@ public class LevelManager : MonoBehaviour
         {
             if(i < 25)
             {
-                GameObject thefolder = Instantiate(button_level_finddifferent_prefab);
-                button_level_finddifferent[i] = thefolder;
+                button_level_finddifferent[i] = Instantiate(button_level_finddifferent_prefab);
                 // Child 6 of the prefab is the level-number label; the label shows i + 1, so
                 // button index = level - 1 everywhere else in this class.
                 button_level_finddifferent[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
@@ -55,44 +54,37 @@ public class LevelManager : MonoBehaviour
                 // page parent decides where the button ends up.
                 button_level_finddifferent[i].transform.parent = button_level_finddifferent_parent1.transform;
 
-                GameObject thefolder2 = Instantiate(button_level_findthing_prefab);
-                button_level_findthing[i] = thefolder2;
+                button_level_findthing[i] = Instantiate(button_level_findthing_prefab);
                 button_level_findthing[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_findthing[i].transform.parent = button_level_findthing_parent1.transform;
             }
             else if(i >= 25  && i < 50)
             {
-                GameObject thefolder = Instantiate(button_level_finddifferent_prefab);
-                button_level_finddifferent[i] = thefolder;
+                button_level_finddifferent[i] = Instantiate(button_level_finddifferent_prefab);
                 button_level_finddifferent[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_finddifferent[i].transform.parent = button_level_finddifferent_parent2.transform;
 
-                GameObject thefolder2 = Instantiate(button_level_findthing_prefab);
-                button_level_findthing[i] = thefolder2;
+                button_level_findthing[i] = Instantiate(button_level_findthing_prefab);
                 button_level_findthing[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_findthing[i].transform.parent = button_level_findthing_parent2.transform;
             }
             else if(i >= 50 && i < 75)
             {
-                GameObject thefolder = Instantiate(button_level_finddifferent_prefab);
-                button_level_finddifferent[i] = thefolder;
+                button_level_finddifferent[i] = Instantiate(button_level_finddifferent_prefab);
                 button_level_finddifferent[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_finddifferent[i].transform.parent = button_level_finddifferent_parent3.transform;
 
-                GameObject thefolder2 = Instantiate(button_level_findthing_prefab);
-                button_level_findthing[i] = thefolder2;
+                button_level_findthing[i] = Instantiate(button_level_findthing_prefab);
                 button_level_findthing[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_findthing[i].transform.parent = button_level_findthing_parent3.transform;
             }
             else if(i >= 75 && i < 100)
             {
-                GameObject thefolder = Instantiate(button_level_finddifferent_prefab);
-                button_level_finddifferent[i] = thefolder;
+                button_level_finddifferent[i] = Instantiate(button_level_finddifferent_prefab);
                 button_level_finddifferent[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_finddifferent[i].transform.parent = button_level_finddifferent_parent4.transform;
 
-                GameObject thefolder2 = Instantiate(button_level_findthing_prefab);
-                button_level_findthing[i] = thefolder2;
+                button_level_findthing[i] = Instantiate(button_level_findthing_prefab);
                 button_level_findthing[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_findthing[i].transform.parent = button_level_findthing_parent4.transform;
             }
@@ -100,15 +92,13 @@ public class LevelManager : MonoBehaviour
             {
                 // From index 100 on only find-thing buttons exist, so no find-difference code may
                 // run in these two branches.
-                GameObject thefolder2 = Instantiate(button_level_findthing_prefab);
-                button_level_findthing[i] = thefolder2;
+                button_level_findthing[i] = Instantiate(button_level_findthing_prefab);
                 button_level_findthing[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_findthing[i].transform.parent = button_level_findthing_parent5.transform;
             }
             else if(i >= 125)
             {
-                GameObject thefolder2 = Instantiate(button_level_findthing_prefab);
-                button_level_findthing[i] = thefolder2;
+                button_level_findthing[i] = Instantiate(button_level_findthing_prefab);
                 button_level_findthing[i].transform.GetChild(6).GetComponent<Text>().text = (i + 1).ToString();
                 button_level_findthing[i].transform.parent = button_level_findthing_parent6.transform;
             }
