@@ -88,8 +88,6 @@ public class GameManager : MonoBehaviour
     public int finddifferentbestlv = 0;
     private int starlv = 0;
 
-    //按钮总数
-    private int thebuttonNub = 0;
     //倒计时
     private bool iscountdown = false;
     public Text countdowntext;
@@ -620,8 +618,7 @@ public class GameManager : MonoBehaviour
             {
                 if (buttonclick[i] == false)
                 {
-                    thebuttonNub = i;
-                    buttoncontrol.TipsShow(thebuttonNub);
+                    buttoncontrol.TipsShow(i);
                     Debug.Log("提示" + i);
                     break;
                 }
@@ -1296,8 +1293,7 @@ public class GameManager : MonoBehaviour
 
         if (images.isDone)
         {
-            string imagesstr = images.text;
-            Debug.Log("用户头像" + imagesstr);
+            Debug.Log("用户头像" + images.text);
             head.gameObject.SetActive(true);
             head.texture = images.texture; 
             images.Dispose();
