@@ -147,8 +147,8 @@ public class GameManager : MonoBehaviour
     private int thing_page = 1;
     //找不同
     private int different_page = 1;
-    private int thisispone=0;
-    private int thisisuone=0;
+    private int privacyagreed=0;
+    private int useragreementagreed=0;
     private float loadtime = 5f;
 
     public bool ison = true;
@@ -223,14 +223,14 @@ public class GameManager : MonoBehaviour
         {
             // Minutes and seconds are taken from gametime before this tick's decrement. For
             // example, 125 gives 2 and 5, shown as "02：05".
-            int gametime00 = gametime / 60;
-            float gametime01 = gametime % 60;
+            int minute = gametime / 60;
+            float second = gametime % 60;
             timer+=Time.deltaTime;
             if (timer>=1f)
             {
                 timer = 0;
                 gametime--;
-                countdowntext.text = "0"+gametime00.ToString()+"："+string.Format("{00:00}", gametime01);
+                countdowntext.text = "0"+minute.ToString()+"："+string.Format("{00:00}", second);
                 // When time runs out, the check at the top of the next frame calls GameOver, which
                 // picks the success or game-over screen.
                 if (gametime<0)
@@ -1092,9 +1092,9 @@ public class GameManager : MonoBehaviour
     //去隐私条款界面
     public void Privacy()
     {
-        // thisispone and thisisuone record that the page was already accepted once, so later
-        // visits do not require agreeing again.
-        if (thisispone == 0)
+        // privacyagreed and useragreementagreed record that the page was already accepted once,
+        // so later visits do not require agreeing again.
+        if (privacyagreed == 0)
         {
             cantonext = false;
         }
@@ -1104,7 +1104,7 @@ public class GameManager : MonoBehaviour
     //去用户协议界面
     public void UserAgreement()
     {
-        if (thisisuone == 0)
+        if (useragreementagreed == 0)
         {
             cantonext = false;
         }
@@ -1117,7 +1117,7 @@ public class GameManager : MonoBehaviour
     {
         if (cantonext)
         {
-            thisispone = 1;
+            privacyagreed = 1;
             canvas_setup.gameObject.SetActive(true);
             canvas_privacy.gameObject.SetActive(false);
         }
@@ -1131,7 +1131,7 @@ public class GameManager : MonoBehaviour
     {
         if (cantonext)
         {
-            thisisuone = 1;
+            useragreementagreed = 1;
             canvas_setup.gameObject.SetActive(true);
             canvas_useragreement.gameObject.SetActive(false);
         }
