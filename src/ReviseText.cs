@@ -11,9 +11,9 @@ public class ReviseText : MonoBehaviour
         // Creates 320 number labels, 1 to 320, under this object at its position.
         for (int i = 0; i < 320; i++)
         {
-            GameObject thefolder = Instantiate(thetext, transform.position, Quaternion.identity);
-            thefolder.transform.parent = transform;
-            thefolder.GetComponent<Text>().text = (i + 1).ToString();
+            GameObject numberlabel = Instantiate(thetext, transform.position, Quaternion.identity);
+            numberlabel.transform.parent = transform;
+            numberlabel.GetComponent<Text>().text = (i + 1).ToString();
         }
        
     }
