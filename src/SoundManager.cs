@@ -3,8 +3,6 @@ using UnityEngine;
 //背景音乐和音效
 public class SoundManager : MonoBehaviour
 {
-    GameManager gameManager;
-
     public AudioSource bgmsource;
     public AudioSource soundsource;
 
@@ -20,7 +18,6 @@ public class SoundManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        gameManager = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
         Audio_BGM();
     }
 
