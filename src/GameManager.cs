@@ -1343,6 +1343,7 @@ public class GameManager : MonoBehaviour
     {
         isover = true;
         score = 0;
+        gametime = 120;
         scoretext.text = string.Format("已找出"+score.ToString()+"/"+pointnub.ToString());
         // Level 1 starts a guide instead of the countdown. OpenCountDown starts the 120 s timer
         // after the guide ends.
@@ -1350,11 +1351,9 @@ public class GameManager : MonoBehaviour
         {
             iscountdown = true;
             countdowntext.gameObject.SetActive(true);
-            gametime = 120;
         }
         else if (lv == 1)
         {
-            gametime = 120;
             if (gametype == 1)
             {
                 guideManager.GuideFindDifferent();
